@@ -1,5 +1,3 @@
-using Bricks.Silverlight.Web.Models;
-
 namespace Bricks.Silverlight
 {
     /// <summary>

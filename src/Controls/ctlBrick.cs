@@ -6,7 +6,6 @@ using System.ServiceModel.DomainServices.Client;
 using System;
 using System.Windows.Threading;
 using System.Windows;
-using System.Windows.Ink;
 using System.Windows.Browser;
 
 namespace Bricks.Silverlight.Controls

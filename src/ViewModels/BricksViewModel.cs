@@ -500,7 +500,7 @@ namespace Bricks.Silverlight.ViewModels
         public ICommand StartCommand
         {
             get {
-                return new SilverlightCommands.RelayCommand(p => DoStart());
+                return new DelegateCommand(p => DoStart(), p => true);
             }
         }
         public bool StartCanExecute
@@ -520,7 +520,7 @@ namespace Bricks.Silverlight.ViewModels
         {
             get
             {
-                return new SilverlightCommands.RelayCommand(p => DoPause());
+                return new DelegateCommand(p => DoPause(), p => true);
             }
         }
         public bool PauseCanExecute
@@ -540,7 +540,7 @@ namespace Bricks.Silverlight.ViewModels
         {
             get
             {
-                return new SilverlightCommands.RelayCommand(p => DoStop());
+                return new DelegateCommand(p => DoStop(), p => true);
             }
         }
         public bool StopCanExecute
