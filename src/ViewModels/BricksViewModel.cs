@@ -114,6 +114,11 @@ namespace Bricks.Silverlight.ViewModels
             set { nextShapeBricks = value; }
         }
 
+        internal BricksPresenter Presenter
+        {
+            get { return presenter; }
+        }
+
         #endregion
 
 
