@@ -25,15 +25,15 @@ namespace Bricks.Silverlight.Core
         /// <summary>
         /// The falling piece and the board cell of its top left corner; null when none falls.
         /// </summary>
-        internal BrickShape current;
-        internal int currentX;
-        internal int currentY;
+        private BrickShape current;
+        private int currentX;
+        private int currentY;
         internal BrickShape next;
 
-        internal int score;
+        private int score;
         internal int hiScore;
         internal int lines;
-        internal int level;
+        private int level;
 
         #endregion
 

@@ -163,13 +163,6 @@ namespace System.Windows.Controls
 
     public class TextBox : FrameworkElement
     {
-        private string text;
-
-        public string Text
-        {
-            get { return text; }
-            set { text = value; }
-        }
     }
 
     public enum MediaElementState
@@ -204,7 +197,8 @@ namespace System.Windows.Controls
 
     /// <summary>
     /// Shows one element per item of ItemsSource, made from ItemTemplate with the item as its data
-    /// context, in a panel made from ItemsPanel (a StackPanel when none is given).
+    /// context, in a panel made from ItemsPanel (a StackPanel when none is given). The templates
+    /// are set before the items.
     /// </summary>
     public class ListBox : FrameworkElement
     {
@@ -226,21 +220,13 @@ namespace System.Windows.Controls
         public DataTemplate ItemTemplate
         {
             get { return itemTemplate; }
-            set
-            {
-                itemTemplate = value;
-                Generate();
-            }
+            set { itemTemplate = value; }
         }
 
         public ItemsPanelTemplate ItemsPanel
         {
             get { return itemsPanel; }
-            set
-            {
-                itemsPanel = value;
-                Generate();
-            }
+            set { itemsPanel = value; }
         }
 
         internal override IList<FrameworkElement> LogicalChildren
@@ -259,7 +245,7 @@ namespace System.Windows.Controls
             panel = itemsPanel == null ? new StackPanel() : (Panel)itemsPanel.LoadContent();
             foreach (object item in itemsSource)
             {
-                FrameworkElement element = itemTemplate == null ? new TextBlock() { Text = item.ToString() } : itemTemplate.LoadContent();
+                FrameworkElement element = itemTemplate.LoadContent();
                 element.DataContext = item;
                 panel.Children.Add(element);
             }

@@ -9,7 +9,7 @@ using System.Windows.Input;
 namespace System.Windows
 {
     /// <summary>
-    /// An element of the tree: size, margin, name, visibility, data context, resources and events.
+    /// An element of the tree: size, margin, name, visibility, data context and events.
     /// </summary>
     public class FrameworkElement : DependencyObject
     {
@@ -21,7 +21,6 @@ namespace System.Windows
         private object dataContext;
         private bool hasDataContext;
         private FrameworkElement parent;
-        private ResourceDictionary resources;
         private bool isLoaded;
         private List<BindingExpression> bindings = new List<BindingExpression>();
 
@@ -78,18 +77,6 @@ namespace System.Windows
             get { return parent; }
         }
 
-        public ResourceDictionary Resources
-        {
-            get
-            {
-                if (resources == null)
-                {
-                    resources = new ResourceDictionary();
-                }
-                return resources;
-            }
-        }
-
         public object FindName(string name)
         {
             if (this.name == name)
@@ -139,18 +126,6 @@ namespace System.Windows
             {
                 child.RefreshBindings();
             }
-        }
-
-        internal object FindResource(object key)
-        {
-            for (FrameworkElement element = this; element != null; element = element.parent)
-            {
-                if (element.resources != null && element.resources.ContainsKey(key))
-                {
-                    return element.resources[key];
-                }
-            }
-            return Application.Current.Resources[key];
         }
 
         internal void Attach(FrameworkElement child)
@@ -274,16 +249,6 @@ namespace System.Windows
         {
             this.x = x;
             this.y = y;
-        }
-
-        public double X
-        {
-            get { return x; }
-        }
-
-        public double Y
-        {
-            get { return y; }
         }
     }
 }

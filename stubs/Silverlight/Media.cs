@@ -17,7 +17,7 @@ namespace System.Windows.Media
         private byte g;
         private byte b;
 
-        public static Color FromArgb(byte a, byte r, byte g, byte b)
+        internal static Color FromArgb(byte a, byte r, byte g, byte b)
         {
             Color color = new Color();
             color.a = a;

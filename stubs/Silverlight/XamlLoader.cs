@@ -227,7 +227,7 @@ namespace System.Windows
             object value = source.GetType().GetProperty(path).GetValue(source, null);
             if (converterKey != null)
             {
-                value = ((IValueConverter)target.FindResource(converterKey)).Convert(value, targetType, null, CultureInfo.CurrentCulture);
+                value = ((IValueConverter)Application.Current.Resources[converterKey]).Convert(value, targetType, null, CultureInfo.CurrentCulture);
             }
             else if (targetType == typeof(string) && value != null)
             {
