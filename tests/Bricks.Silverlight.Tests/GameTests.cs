@@ -122,6 +122,7 @@ namespace Bricks.Silverlight.Tests
         {
             BricksViewModel viewModel = new BricksViewModel();
             viewModel.Presenter.hiScore = 50;
+            Ui.Fill(viewModel, 0, 4);
             Ui.Fill(viewModel, 1, 4);
             viewModel.DoStart();
             Ui.Advance(500);
@@ -130,6 +131,7 @@ namespace Bricks.Silverlight.Tests
             Assert.False(viewModel.Timer.IsEnabled);
             Assert.True(viewModel.StartCanExecute);
             Assert.False(viewModel.StopCanExecute);
+            Assert.Null(viewModel.Presenter.board[4, 0]);
             Assert.Null(viewModel.Presenter.board[4, 1]);
             Assert.Equal(50, viewModel.HiScore);
             Assert.Equal(0, viewModel.Score);
