@@ -61,10 +61,16 @@ namespace System.Windows.Controls
         }
     }
 
+    /// <summary>
+    /// A panel whose children keep their own places.
+    /// </summary>
     public class Canvas : Panel
     {
     }
 
+    /// <summary>
+    /// The direction in which a StackPanel stacks.
+    /// </summary>
     public enum Orientation
     {
         Vertical,
@@ -150,6 +156,9 @@ namespace System.Windows.Controls
         }
     }
 
+    /// <summary>
+    /// Shows a line of text.
+    /// </summary>
     public class TextBlock : FrameworkElement
     {
         private string text;
@@ -161,10 +170,16 @@ namespace System.Windows.Controls
         }
     }
 
+    /// <summary>
+    /// A text input; the view uses it only to hold focus.
+    /// </summary>
     public class TextBox : FrameworkElement
     {
     }
 
+    /// <summary>
+    /// Whether a MediaElement has not played yet, is playing, or was stopped.
+    /// </summary>
     public enum MediaElementState
     {
         Closed,
@@ -271,10 +286,16 @@ namespace System.Windows.Controls
         }
     }
 
+    /// <summary>
+    /// The element made for each item of a ListBox.
+    /// </summary>
     public class DataTemplate : FrameworkTemplate
     {
     }
 
+    /// <summary>
+    /// The panel that holds a ListBox's item elements.
+    /// </summary>
     public class ItemsPanelTemplate : FrameworkTemplate
     {
     }

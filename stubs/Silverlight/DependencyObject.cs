@@ -82,6 +82,9 @@ namespace System.Windows
         }
     }
 
+    /// <summary>
+    /// Called when a dependency property's value changes.
+    /// </summary>
     public delegate void PropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e);
 
     /// <summary>

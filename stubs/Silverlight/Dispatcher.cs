@@ -143,6 +143,9 @@ namespace System.Windows.Threading
 
 namespace System.Windows.Input
 {
+    /// <summary>
+    /// The keys that this program reads; any other is Unknown.
+    /// </summary>
     public enum Key
     {
         Unknown,
@@ -152,6 +155,9 @@ namespace System.Windows.Input
         Down
     }
 
+    /// <summary>
+    /// Handles KeyUp.
+    /// </summary>
     public delegate void KeyEventHandler(object sender, KeyEventArgs e);
 
     /// <summary>

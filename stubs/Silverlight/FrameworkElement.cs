@@ -203,12 +203,18 @@ namespace System.Windows
     {
     }
 
+    /// <summary>
+    /// Whether an element is shown.
+    /// </summary>
     public enum Visibility
     {
         Visible,
         Collapsed
     }
 
+    /// <summary>
+    /// Handles Loaded, Unloaded and Click.
+    /// </summary>
     public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
 
     /// <summary>

@@ -64,6 +64,9 @@ namespace System.Windows.Media
         public static Color Purple { get { return Color.FromArgb(255, 128, 0, 128); } }
     }
 
+    /// <summary>
+    /// What a shape is painted with.
+    /// </summary>
     public abstract class Brush
     {
     }
@@ -86,6 +89,9 @@ namespace System.Windows.Media
         }
     }
 
+    /// <summary>
+    /// What a Path draws.
+    /// </summary>
     public abstract class Geometry
     {
     }
@@ -104,6 +110,9 @@ namespace System.Windows.Media
         }
     }
 
+    /// <summary>
+    /// The figures of a PathGeometry.
+    /// </summary>
     public class PathFigureCollection : Collection<PathFigure>
     {
     }
@@ -136,10 +145,16 @@ namespace System.Windows.Media
         }
     }
 
+    /// <summary>
+    /// One part of a figure's outline.
+    /// </summary>
     public abstract class PathSegment
     {
     }
 
+    /// <summary>
+    /// The segments of a PathFigure.
+    /// </summary>
     public class PathSegmentCollection : Collection<PathSegment>
     {
     }
@@ -158,6 +173,9 @@ namespace System.Windows.Media
         }
     }
 
+    /// <summary>
+    /// The points of a PolyBezierSegment.
+    /// </summary>
     public class PointCollection : Collection<Point>
     {
     }
