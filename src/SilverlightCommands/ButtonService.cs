@@ -39,6 +39,10 @@ namespace SilverlightCommands
                            typeof(ICommand), typeof(ButtonService),
                             new PropertyMetadata(OnCommandChanged));
 
+        private static readonly DependencyProperty ClickHandlerProperty =
+            DependencyProperty.RegisterAttached("ClickHandler",
+                           typeof(RoutedEventHandler), typeof(ButtonService), null);
+
         public static ICommand GetCommand(DependencyObject d)
         {
             return d.GetValue(CommandProperty) as ICommand;
@@ -64,8 +68,21 @@ namespace SilverlightCommands
 
                 ICommand c = e.NewValue as ICommand;
 
-                // CanExecute is not consulted before Execute.
-                button.Click += (sender, arg) => c.Execute(commandParameter);
+                // The handler added for the previous command is removed, so a click runs only the
+                // current one, and a null command leaves the button with none.
+                RoutedEventHandler handler = button.GetValue(ClickHandlerProperty) as RoutedEventHandler;
+                if (handler != null)
+                {
+                    button.Click -= handler;
+                }
+                handler = null;
+                if (c != null)
+                {
+                    // CanExecute is not consulted before Execute.
+                    handler = (sender, arg) => c.Execute(commandParameter);
+                    button.Click += handler;
+                }
+                button.SetValue(ClickHandlerProperty, handler);
 
             }
         }
