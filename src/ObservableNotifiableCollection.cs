@@ -39,6 +39,18 @@ namespace Bricks.Silverlight
             }
         }
 
+        /// <summary>
+        /// Clear raises a Reset that carries no OldItems, so the items are unhooked here first.
+        /// </summary>
+        protected override void ClearItems()
+        {
+            foreach (T item in this)
+            {
+                item.PropertyChanged -= OnItemPropertyChanged;
+            }
+            base.ClearItems();
+        }
+
         private void OnItemPropertyChanged(object sender, PropertyChangedEventArgs args)
         {
             // The changed item travels as Item, while the collection itself is the sender.
