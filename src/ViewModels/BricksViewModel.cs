@@ -82,8 +82,8 @@ namespace Bricks.Silverlight.ViewModels
             }
 
             Level = level;
-            // Starting drop interval of 500 ms. DisplayScore replaces it only when the level
-            // rises.
+            // Starting drop interval of 500 ms. DisplayScore replaces it when the level rises and
+            // restores it when the level falls back.
             timer.Interval = new TimeSpan(0,0,0,0,500);
             timer.Tick += new EventHandler(timer_Tick);
         }
@@ -299,16 +299,16 @@ namespace Bricks.Silverlight.ViewModels
 
         public void DisplayBoard(string arrayString, IBrick[,] brickArray, int width, int height)
         {
+            // An empty board string is treated as all "0", one character per cell.
+            if (arrayString == "")
+            {
+                arrayString =Replicate("0", presenter.Width * presenter.Height);
+            }
             // On the first call the previous snapshot is taken from the current string, so every
             // cell compares equal and nothing is drawn.
             if (lastArrayString == "")
             {
                 lastArrayString = arrayString; // to start with
-            }
-            // An empty board string is treated as all "0", one character per cell.
-            if (arrayString == "")
-            {
-                arrayString =Replicate("0", presenter.Width * presenter.Height);
             }
             // m walks the string in the same row-major order as j and i. Both strings must hold at
             // least width * height characters.
@@ -353,6 +353,11 @@ namespace Bricks.Silverlight.ViewModels
             if (level > this.level)
             {
                 timer.Interval = new TimeSpan(0, 0, 0, 0, 1000 / (1 + level / 2));
+            }
+            // A new board drops the level back, and with it the constructor's starting interval.
+            else if (level < this.level)
+            {
+                timer.Interval = new TimeSpan(0, 0, 0, 0, 500);
             }
             Level = level;
 
@@ -607,6 +612,7 @@ namespace Bricks.Silverlight.ViewModels
             PauseCanExecute = false;
             StopCanExecute = false;
             IsGamePausedVisible = false;
+            PauseText = "Pause";
         }
     }
 }
