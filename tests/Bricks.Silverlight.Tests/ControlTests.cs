@@ -107,6 +107,16 @@ namespace Bricks.Silverlight.Tests
             ButtonService.SetCommand(button, new DelegateCommand(p => received = p, p => true));
             button.RaiseClick();
             Assert.Equal("left", received);
+
+            int runs = 0;
+            ButtonService.SetCommand(button, new DelegateCommand(p => runs++, p => true));
+            received = null;
+            button.RaiseClick();
+            Assert.Null(received);
+            Assert.Equal(1, runs);
+            ButtonService.SetCommand(button, null);
+            button.RaiseClick();
+            Assert.Equal(1, runs);
         }
 
         [Fact]
@@ -149,6 +159,11 @@ namespace Bricks.Silverlight.Tests
             relayed = null;
             bricks.Remove(brick);
             brick.Color = Colors.Blue;
+            Assert.Null(relayed);
+
+            bricks.Add(brick);
+            bricks.Clear();
+            brick.Color = Colors.Red;
             Assert.Null(relayed);
         }
 

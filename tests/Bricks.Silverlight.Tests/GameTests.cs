@@ -73,6 +73,11 @@ namespace Bricks.Silverlight.Tests
             Assert.Equal(30, viewModel.Lines);
             Assert.Equal(4, viewModel.Level);
             Assert.Equal(TimeSpan.FromMilliseconds(333), viewModel.Timer.Interval);
+
+            viewModel.DoStop();
+            viewModel.DoStart();
+            Assert.Equal(1, viewModel.Level);
+            Assert.Equal(TimeSpan.FromMilliseconds(500), viewModel.Timer.Interval);
         }
 
         [Fact]
