@@ -19,7 +19,7 @@ namespace Bricks.Silverlight.Controls
         private static DependencyProperty PathFillColorProperty = DependencyProperty.Register("PathFillColor",
             typeof(Color), typeof(ctlBrick), new PropertyMetadata(new PropertyChangedCallback(FrameworkElementValueChanged)));
 
-        private static DependencyProperty TimerProperty = DependencyProperty.Register("BrickTimer",
+        private static DependencyProperty BrickTimerProperty = DependencyProperty.Register("BrickTimer",
             typeof(DispatcherTimer), typeof(ctlBrick), new PropertyMetadata(new PropertyChangedCallback(FrameworkElementValueChanged)));
         public Color PathFillColor
         {
@@ -28,8 +28,8 @@ namespace Bricks.Silverlight.Controls
         }
         public DispatcherTimer BrickTimer
         {
-            get { return (DispatcherTimer)GetValue(TimerProperty); }
-            set { SetValue(TimerProperty, value); }
+            get { return (DispatcherTimer)GetValue(BrickTimerProperty); }
+            set { SetValue(BrickTimerProperty, value); }
         }
 
         /// <summary>
@@ -78,11 +78,11 @@ namespace Bricks.Silverlight.Controls
             this.Width = 20;
             this.Height = 20;
 
-            this.Loaded += new System.Windows.RoutedEventHandler(ctlBrick_Loaded);
-            this.Unloaded += new System.Windows.RoutedEventHandler(ctlBrick_Unloaded);
+            this.Loaded += new RoutedEventHandler(ctlBrick_Loaded);
+            this.Unloaded += new RoutedEventHandler(ctlBrick_Unloaded);
         }
 
-        private void ctlBrick_Loaded(object sender, System.Windows.RoutedEventArgs e)
+        private void ctlBrick_Loaded(object sender, RoutedEventArgs e)
         {
             // The interval of 100 ms gives ten redraws a second for every registered tile.
             if (timer == null)
@@ -121,15 +121,7 @@ namespace Bricks.Silverlight.Controls
             #endregion
 
             PathFigureCollection figureCollection = new PathFigureCollection();
-            PathSegmentCollection pathCollection = new PathSegmentCollection();
-
-            PathSegmentCollection pathCollection2 = new PathSegmentCollection();
-
-            PathSegmentCollection pathCollection3 = new PathSegmentCollection();
-
-            PathSegmentCollection pathCollection4 = new PathSegmentCollection();
-
-            PathSegmentCollection pathCollection5 = new PathSegmentCollection();
+            PathSegmentCollection pathSegmentCollection = new PathSegmentCollection();
             PathFigure figure;
             PointCollection pointCollection = new PointCollection();
             // Order runs clockwise from the top edge; PolyBezierSegment consumes points in threes,
@@ -149,10 +141,10 @@ namespace Bricks.Silverlight.Controls
 
             PolyBezierSegment bezierSegment = new PolyBezierSegment();
             bezierSegment.Points = pointCollection;
-            pathCollection5.Add(bezierSegment);
+            pathSegmentCollection.Add(bezierSegment);
 
             // Starting at p00 and ending on p00 closes the outline exactly where it began.
-            figure = new PathFigure() { StartPoint = p00, Segments = pathCollection5, IsClosed = true };
+            figure = new PathFigure() { StartPoint = p00, Segments = pathSegmentCollection, IsClosed = true };
             figureCollection.Add(figure);
             path = new Path()
             {
@@ -182,12 +174,12 @@ namespace Bricks.Silverlight.Controls
 
         private static void FrameworkElementValueChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            ctlBrick samurai = sender as ctlBrick;
+            ctlBrick brick = sender as ctlBrick;
             // Only the fill colour is copied to the field; the change appears on the next tick,
             // not immediately.
-            if ((e.Property).Equals(ctlBrick.PathFillColorProperty))
+            if (e.Property.Equals(ctlBrick.PathFillColorProperty))
             {
-                samurai.Color = (Color)e.NewValue;
+                brick.Color = (Color)e.NewValue;
             }
         }
 
@@ -229,15 +221,7 @@ namespace Bricks.Silverlight.Controls
                 #endregion
 
                 PathFigureCollection figureCollection = new PathFigureCollection();
-                PathSegmentCollection pathCollection = new PathSegmentCollection();
-
-                PathSegmentCollection pathCollection2 = new PathSegmentCollection();
-
-                PathSegmentCollection pathCollection3 = new PathSegmentCollection();
-
-                PathSegmentCollection pathCollection4 = new PathSegmentCollection();
-
-                PathSegmentCollection pathCollection5 = new PathSegmentCollection();
+                PathSegmentCollection pathSegmentCollection = new PathSegmentCollection();
                 PathFigure figure;
                 PointCollection pointCollection = new PointCollection();
                 pointCollection.Add(p10);
@@ -255,9 +239,9 @@ namespace Bricks.Silverlight.Controls
 
                 PolyBezierSegment bezierSegment = new PolyBezierSegment();
                 bezierSegment.Points = pointCollection;
-                pathCollection5.Add(bezierSegment);
+                pathSegmentCollection.Add(bezierSegment);
 
-                figure = new PathFigure() { StartPoint = p00, Segments = pathCollection5, IsClosed = true };
+                figure = new PathFigure() { StartPoint = p00, Segments = pathSegmentCollection, IsClosed = true };
                 figureCollection.Add(figure);
                 path = new Path()
                 {
@@ -276,7 +260,7 @@ namespace Bricks.Silverlight.Controls
 
         }
 
-        void ctlBrick_Unloaded(object sender, System.Windows.RoutedEventArgs e)
+        void ctlBrick_Unloaded(object sender, RoutedEventArgs e)
         {
             // Without this the shared timer would keep redrawing tiles that are off screen and
             // keep them alive through the static list.

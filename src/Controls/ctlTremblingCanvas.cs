@@ -33,12 +33,12 @@ namespace Bricks.Silverlight.Controls
             if (!DesignerProperties.GetIsInDesignMode(this))
             {
 
-                Loaded += ctlTremblingGrid_Loaded;
-                Unloaded += ctlTremblingGrid_Unloaded;
+                Loaded += ctlTremblingCanvas_Loaded;
+                Unloaded += ctlTremblingCanvas_Unloaded;
             }
         }
 
-        void ctlTremblingGrid_Loaded(object sender, RoutedEventArgs e)
+        void ctlTremblingCanvas_Loaded(object sender, RoutedEventArgs e)
         {
             if (timer == null)
             {
@@ -53,7 +53,7 @@ namespace Bricks.Silverlight.Controls
         }
 
 
-        void ctlTremblingGrid_Unloaded(object sender, RoutedEventArgs e)
+        void ctlTremblingCanvas_Unloaded(object sender, RoutedEventArgs e)
         {
             observers.Remove(this);
         }

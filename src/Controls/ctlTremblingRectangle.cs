@@ -100,7 +100,7 @@ namespace Bricks.Silverlight.Controls
 
             PathFigureCollection pathFigureCollection = new PathFigureCollection();
 
-            PathSegmentCollection pathSegmentCollection2 = new PathSegmentCollection();
+            PathSegmentCollection pathSegmentCollection = new PathSegmentCollection();
 
 
             PointCollection pointCollection = new PointCollection();
@@ -125,13 +125,13 @@ namespace Bricks.Silverlight.Controls
             pointCollection.Add(p00);
 
 
-            pathSegmentCollection2.Add(new PolyBezierSegment() {Points = pointCollection});
+            pathSegmentCollection.Add(new PolyBezierSegment() {Points = pointCollection});
 
             // IsClosed can stay false because the last curve already ends on StartPoint.
             pathFigureCollection.Add(new PathFigure()
                                          {
                                              StartPoint = p00,
-                                             Segments = pathSegmentCollection2,
+                                             Segments = pathSegmentCollection,
                                              IsClosed = false
                                          });
 
