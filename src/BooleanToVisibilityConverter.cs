@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Windows;
 using System.Windows.Data;
 
 namespace Bricks.Silverlight
@@ -13,18 +14,18 @@ namespace Bricks.Silverlight
 
             // Visible is the fallback: null, or text that does not parse as a bool, ends up here
             // because the exception is swallowed.
-            System.Windows.Visibility visibility = System.Windows.Visibility.Visible;
+            Visibility visibility = Visibility.Visible;
             try
             {
                 // Parsing ToString() accepts a bool or the text "true"/"false" in any case.
                 bool b = bool.Parse(value.ToString());
                 if (b)
                 {
-                    visibility = System.Windows.Visibility.Visible;
+                    visibility = Visibility.Visible;
                 }
                 else
                 {
-                    visibility = System.Windows.Visibility.Collapsed;
+                    visibility = Visibility.Collapsed;
                 }
             }
             catch (Exception)

@@ -19,7 +19,7 @@ namespace Bricks.Silverlight.Commands
 
         public bool CanExecute(object parameter)
         {
-            return (true);
+            return true;
         }
 
         public event EventHandler CanExecuteChanged;

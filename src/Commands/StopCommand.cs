@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Input;
-using Bricks.Silverlight;
 using Bricks.Silverlight.ViewModels;
 
 namespace Bricks.Silverlight.Commands
@@ -11,9 +10,9 @@ namespace Bricks.Silverlight.Commands
     /// </summary>
     public class StopCommand : ICommand
     {
-        private Bricks.Silverlight.ViewModels.BricksViewModel viewModel;
+        private BricksViewModel viewModel;
 
-        public StopCommand(Bricks.Silverlight.ViewModels.BricksViewModel viewModel)
+        public StopCommand(BricksViewModel viewModel)
         {
             this.viewModel = viewModel;
         }
