@@ -23,11 +23,11 @@ namespace Bricks.Silverlight
         /// </summary>
         public bool CanExecute(object parameter)
         {
-            bool temp = canExecute(parameter);
+            bool canExecuteNow = canExecute(parameter);
 
-            if (canExecuteCache != temp)
+            if (canExecuteCache != canExecuteNow)
             {
-                canExecuteCache = temp;
+                canExecuteCache = canExecuteNow;
                 if (CanExecuteChanged != null)
                 {
                     CanExecuteChanged(this, new EventArgs());

@@ -295,7 +295,7 @@ namespace Bricks.Silverlight.ViewModels
         }
 
         #endregion
-        #region Implement IVIew methods
+        #region Implement IView methods
 
         public void DisplayBoard(string arrayString, IBrick[,] brickArray, int width, int height)
         {
